@@ -1,0 +1,4 @@
+namespace Common.SimpleLogger.Events
+{
+    public delegate void LogEventHandler(object sender, LogEvent e);
+}
