@@ -146,6 +146,7 @@ namespace Common.SimpleLogger
                 _ => ""
             };
             this.WriteLine(pretext + text, append: true);
+            this.AddEvent(pretext + text, level >= LogLevel.ERROR);
         }
     }
 }
