@@ -145,8 +145,9 @@ namespace Common.SimpleLogger
                 LogLevel.FATAL => $"{DateTime.Now.ToString(datetimeFormat)} [FATAL]   ",
                 _ => ""
             };
-            this.WriteLine(pretext + text, append: true);
-            this.AddEvent(pretext + text, level >= LogLevel.ERROR);
+            string line = pretext + text;
+            this.WriteLine(line, append: true);
+            this.AddEvent(line, level >= LogLevel.ERROR);
         }
     }
 }

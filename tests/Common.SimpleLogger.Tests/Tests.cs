@@ -78,9 +78,9 @@ namespace Common.SimpleLogger.Tests
             LogFile.File_Prefix = "_app";
         }
 
-        private string DatedDir()
+        private string DatedLog(string clientDir = "")
         {
-            return Path.Combine(dir, now.ToString("dd-MM-yyyy"));
+            return Path.Combine(dir, now.ToString("dd-MM-yyyy"), clientDir, $"log_{now.Day}_{now.Month}_{now.Year}.txt");
         }
 
         [Fact]
@@ -101,9 +101,8 @@ namespace Common.SimpleLogger.Tests
             LogFile.AddLog2("plain");
             LogFile.AddLog2("client", "a\"b'c");
 
-            var name = $"log_{now.Day}_{now.Month}_{now.Year}.txt";
-            Assert.EndsWith(", plain", File.ReadAllText(Path.Combine(DatedDir(), name)).TrimEnd());
-            Assert.EndsWith(", client", File.ReadAllText(Path.Combine(DatedDir(), "a_b_c", name)).TrimEnd());
+            Assert.EndsWith(", plain", File.ReadAllText(DatedLog()).TrimEnd());
+            Assert.EndsWith(", client", File.ReadAllText(DatedLog("a_b_c")).TrimEnd());
         }
 
         [Fact]
@@ -118,7 +117,7 @@ namespace Common.SimpleLogger.Tests
                 LogFile.AddLogEx(ex, "E42");
             }
 
-            var text = File.ReadAllText(Path.Combine(DatedDir(), $"log_{now.Day}_{now.Month}_{now.Year}.txt"));
+            var text = File.ReadAllText(DatedLog());
             Assert.Contains("E42, Message: outer\nInnerEx: inner\nSource: Common.SimpleLogger.Tests\nStackTrace", text);
         }
     }
