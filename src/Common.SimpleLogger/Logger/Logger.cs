@@ -7,7 +7,6 @@ namespace Common.SimpleLogger
 {
     public class Logger
     {
-        [Flags]
         private enum LogLevel
         {
             TRACE = 0,
