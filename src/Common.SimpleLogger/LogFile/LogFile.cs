@@ -55,7 +55,7 @@ namespace Common.SimpleLogger
                 sb.Append("StackTrace" + ex.StackTrace + "\n");
             }
 
-            AddLog2(sb.ToString().TrimEnd(new char[] { '\n' }));
+            AddLog2(sb.ToString().TrimEnd('\n'));
         }
     }
 }

@@ -41,8 +41,7 @@ namespace Common.SimpleLogger
 
         protected void AddEvent(string msg, bool is_error)
         {
-            var le = new LogEvent(msg, is_error);
-            this.OnLogEvent(le);
+            this.OnLogEvent(new LogEvent(msg, is_error));
         }
 
         public void Debug(string text)
@@ -89,7 +88,7 @@ namespace Common.SimpleLogger
             }
 
             string msg = !string.IsNullOrEmpty(title) ? $"{title} - {sb}" : sb.ToString();
-            this.WriteFormattedLog(LogLevel.ERROR, msg.TrimEnd(new char[] {'\n'}));
+            this.WriteFormattedLog(LogLevel.ERROR, msg.TrimEnd('\n'));
         }
 
         public void Fatal(string text)
